@@ -8,6 +8,7 @@ using System.Linq;
 using EPiServer.Social.ActivityStreams.Core;
 using EPiServer.Social.ActivityStreams.Rest.Contracts;
 using EPiServer.Social.Common;
+using EPiServer.Social.Common.Rest.Contracts;
 
 namespace EPiServer.Social.ActivityStreams.Rest
 {

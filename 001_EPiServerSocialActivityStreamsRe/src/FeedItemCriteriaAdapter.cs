@@ -76,7 +76,7 @@ namespace EPiServer.Social.ActivityStreams.Rest
 
         public GetFeedByCriteriaRequest Adapt<TExtension>(CompositeCriteria<FeedItemFilter, TExtension> criteria)
         {			
-			var request = Adapt(criteria);
+			var request = Adapt((Criteria<FeedItemFilter>)criteria);
     
             // A missing extension filter is left null on the request instead of being adapted.
             request.ExtensionFilter = criteria.ExtensionFilter != null ? filterAdapter.Adapt(criteria.ExtensionFilter) : null;

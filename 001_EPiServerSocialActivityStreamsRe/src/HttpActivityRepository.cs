@@ -19,7 +19,7 @@ namespace EPiServer.Social.ActivityStreams.Rest
 	/// <summary>
 	/// Http implementation of the <see cref="IActivityRepository" />.
 	/// </summary>
-	public class HttpActivityRepository : IActivityRepository
+	public partial class HttpActivityRepository : IActivityRepository
 	{
 		private readonly HttpClient httpClient;
 		private readonly IActivityRequestFactory requestFactory;

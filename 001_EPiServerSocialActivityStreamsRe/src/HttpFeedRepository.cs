@@ -22,7 +22,7 @@ namespace EPiServer.Social.ActivityStreams.Rest
 	/// <summary>
 	/// Http adapter for the FeedItemRepository.
 	/// </summary>
-	public class HttpFeedRepository : IFeedItemRepository
+	public partial class HttpFeedRepository : IFeedItemRepository
 	{
 		private readonly FeedItemAdapter adapter;
 		private readonly FeedItemCriteriaAdapter criteriaAdapter;

@@ -19,7 +19,7 @@ namespace EPiServer.Social.ActivityStreams.Rest
 	/// <summary>
 	/// Http implementation of the <see cref="ISubscriptionRepository" />.
 	/// </summary>
-	public class HttpSubscriptionRepository : ISubscriptionRepository
+	public partial class HttpSubscriptionRepository : ISubscriptionRepository
 	{
 		/// <summary>
 		/// Created once per repository from the factory and reused by every call.

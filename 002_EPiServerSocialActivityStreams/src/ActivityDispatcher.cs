@@ -26,7 +26,7 @@ namespace EPiServer.Social.ActivityStreams
 		/// <summary>
 		/// Constructor
 		/// </summary>
-		internal ActivityDispatcher(ISocialLogger logger)
+		public ActivityDispatcher(ISocialLogger logger)
 		{
 			this.logger = logger;
 

@@ -12,7 +12,7 @@ namespace EPiServer.Social.ActivityStreams
 		private readonly IActivityDispatcher activityDispatcher;
 		private readonly ISocialLogger logger;
 
-		internal ActivityQueueReceiver(IActivityDispatcher activityDispatcher, ISocialLogger logger)
+		public ActivityQueueReceiver(IActivityDispatcher activityDispatcher, ISocialLogger logger)
 		{
 			this.activityDispatcher = activityDispatcher;
 			this.logger = logger;

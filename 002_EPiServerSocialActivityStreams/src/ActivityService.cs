@@ -22,7 +22,7 @@ namespace EPiServer.Social.ActivityStreams
 		/// <summary>
 		/// Constructor
 		/// </summary>
-		internal ActivityService(IActivityQueue activityQueue, IActivityDispatcher activityDispatcher, ISocialLogger logger)
+		public ActivityService(IActivityQueue activityQueue, IActivityDispatcher activityDispatcher, ISocialLogger logger)
 		{
 			this.logger = logger;
 			this.activityQueue = activityQueue;

@@ -13,6 +13,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using EPiServer.Social.ActivityStreams.Core;
 using EPiServer.Social.Common;
+using Activity = EPiServer.Social.ActivityStreams.Core.Activity;
 
 namespace EPiServer.Social.ActivityStreams
 {
@@ -48,7 +49,7 @@ namespace EPiServer.Social.ActivityStreams
 		/// <summary>
 		/// Construct and initialize in memory activity queue.
 		/// </summary>
-		internal InMemoryActivityQueue(IActivityQueueReceiver actvityHandler, ISocialLogger logger)
+		public InMemoryActivityQueue(IActivityQueueReceiver actvityHandler, ISocialLogger logger)
 		{
             this.logger = logger;
             this.activityQueueReceiver = actvityHandler;
