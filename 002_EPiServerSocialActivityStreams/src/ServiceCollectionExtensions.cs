@@ -12,6 +12,8 @@ using EPiServer.Social.Common;
 using EPiServer.Social.Common.Rest;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Http;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace EPiServer.Social.ActivityStreams
 {
@@ -39,7 +41,16 @@ namespace EPiServer.Social.ActivityStreams
             services.AddSingleton<IActivityRepository, HttpActivityRepository>();
             services.AddSingleton<IActivityQueueReceiver, ActivityQueueReceiver>();
             services.AddSingleton<IActivityQueue, InMemoryActivityQueue>();
-            services.AddSingleton<IActivityService, ActivityService>();
+            // As DefaultActivityStreamsFactory does, the default handler is registered with the
+            // dispatcher and the queue's consumers are started before the service is handed out.
+            services.AddSingleton<IActivityService>(provider =>
+            {
+                var dispatcher = provider.GetRequiredService<IActivityDispatcher>();
+                var queue = provider.GetRequiredService<IActivityQueue>();
+                dispatcher.Register(provider.GetRequiredService<IActivityHandler<object>>());
+                Task.Factory.StartNew(() => queue.Start(CancellationToken.None));
+                return new ActivityService(queue, dispatcher, provider.GetRequiredService<ISocialLogger>());
+            });
             services.AddSingleton<IFeedService, FeedService>();
             services.AddSingleton<ISubscriptionService, SubscriptionService>();
             services.AddSingleton<IActivityHandler<object>, DefaultActivityHandler>();
