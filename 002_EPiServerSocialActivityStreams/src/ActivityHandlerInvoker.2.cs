@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Linq.Expressions;
 using System.Reflection;
 
@@ -12,14 +12,13 @@ namespace EPiServer.Social.ActivityStreams
     public class ActivityHandlerInvoker
     {
         /// <summary>
-        /// A plain Dictionary, with no locking of its own, is used from several queue consumers at
-        /// once.
+        /// Used from several queue consumers at once.
         /// </summary>
-        readonly Dictionary<object, Action<Core.Activity, object>> invocationCache;
+        readonly ConcurrentDictionary<object, Action<Core.Activity, object>> invocationCache;
 
         public ActivityHandlerInvoker()
         {
-            invocationCache = new Dictionary<object, Action<Core.Activity, object>>();
+            invocationCache = new ConcurrentDictionary<object, Action<Core.Activity, object>>();
         }
 
         public void Invoke(object handler, Core.Activity activity, object extension)
@@ -38,20 +37,18 @@ namespace EPiServer.Social.ActivityStreams
         }
 
         /// <summary>
-        /// The key uses the hash code and the short type name. Two handlers with equal hash codes,
-        /// or types with the same Name in different namespaces, share one entry and get the first
-        /// compiled delegate.
+        /// The key is the pair of the handler and the extension type.
         /// </summary>
-        string GetInvocationCacheKey(object handler, Type messageType)
+        object GetInvocationCacheKey(object handler, Type messageType)
         {
-            return handler.GetHashCode() + "_" + messageType.Name;
+            return Tuple.Create(handler, messageType);
         }
 
         void CacheHandlerInvocation(object handler, Type activityType, Type extensionType)
         {
-            // Add throws if another thread cached the same key after the check in
-            // GetHandlerInvocation.
-            invocationCache.Add(GetInvocationCacheKey(handler, extensionType), CompileHandlerInvocation(handler, activityType, extensionType));
+            // Another thread may have cached the same key after the check in GetHandlerInvocation;
+            // the first delegate added is kept.
+            invocationCache.TryAdd(GetInvocationCacheKey(handler, extensionType), CompileHandlerInvocation(handler, activityType, extensionType));
         }
 
         Action<Core.Activity, object> CompileHandlerInvocation(object handler, Type activityType, Type extensionType)
@@ -70,12 +67,12 @@ namespace EPiServer.Social.ActivityStreams
             return func.Compile();
         }
 
-        bool IsHandlerInvocationCached(string invocationCacheKey)
+        bool IsHandlerInvocationCached(object invocationCacheKey)
         {
             return invocationCache.ContainsKey(invocationCacheKey);
         }
 
-        Action<Core.Activity, object> GetCachedHandlerInvocation(string invocationCacheKey)
+        Action<Core.Activity, object> GetCachedHandlerInvocation(object invocationCacheKey)
         {
             return invocationCache[invocationCacheKey];
         }

@@ -2,12 +2,12 @@
  * Calls typed activity handlers that the dispatcher holds only as plain objects. For each handler
  * and extension type, it finds the public Handle method by reflection and compiles an expression
  * tree that calls that method on that handler instance. It caches the compiled delegate in a
- * dictionary under a string key. Later invocations with the same key reuse the delegate and skip
- * reflection. The dispatcher owns one instance and calls Invoke for each typed handler it
- * dispatches to.
+ * concurrent dictionary under a key of the handler and the extension type. Later invocations with
+ * the same key reuse the delegate and skip reflection. The dispatcher owns one instance and calls
+ * Invoke for each typed handler it dispatches to.
  */
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Linq.Expressions;
 using System.Reflection;
 using EPiServer.Social.ActivityStreams.Core;
@@ -22,14 +22,14 @@ namespace EPiServer.Social.ActivityStreams
 		/// <summary>
 		///   Mapping of activity handlers to handler invocations.
 		/// </summary>
-		private readonly Dictionary<object, Action<Activity, object>> invocationCache;
+		private readonly ConcurrentDictionary<object, Action<Activity, object>> invocationCache;
 
 		/// <summary>
 		///   Constructs a new instance of <see cref="ActivityHandlerInvoker"/>.
 		/// </summary>
 		public ActivityHandlerInvoker()
 		{
-			invocationCache = new Dictionary<object, Action<Activity, object>>();
+			invocationCache = new ConcurrentDictionary<object, Action<Activity, object>>();
 		}
 
 		/// <summary>
@@ -55,7 +55,7 @@ namespace EPiServer.Social.ActivityStreams
 		{
 			// Builds the key first and compiles only when the key is missing, so the reflection
 			// and compilation cost is paid once per key.
-			string invocationCacheKey = GetInvocationCacheKey(handler, extensionType);
+			object invocationCacheKey = GetInvocationCacheKey(handler, extensionType);
 
 			if (!IsHandlerInvocationCached(invocationCacheKey))
 			{
@@ -70,18 +70,16 @@ namespace EPiServer.Social.ActivityStreams
 		/// </summary>
 		/// <remarks>
 		///   <para>
-		///     The cache key takes the following format: {handler hash code}_{message type name}
+		///     The cache key is the pair of the handler and the message type.
 		///   </para>
 		///	</remarks>
 		/// <param name="handler">The message handler.</param>
 		/// <param name="messageType">The message type.</param>
 		/// <returns>The unique cache key.</returns>
-		private string GetInvocationCacheKey(object handler, Type messageType)
+		private object GetInvocationCacheKey(object handler, Type messageType)
 		{
-			// Only the handler's hash code and the extension type's short Name form the key, not
-			// the activity type or the namespace. For example, a handler with hash code 42 and
-			// extension type PhotoPosted gives "42_PhotoPosted".
-			return handler.GetHashCode() + "_" + messageType.Name;
+			// The handler and the extension type themselves form the key, not the activity type.
+			return Tuple.Create(handler, messageType);
 		}
 
 		/// <summary>
@@ -92,9 +90,8 @@ namespace EPiServer.Social.ActivityStreams
 		/// <param name="extensionType">The activity extension type.</param>
 		private void CacheHandlerInvocation(object handler, Type activityType, Type extensionType)
 		{
-			// Dictionary.Add throws if the key already exists, so this runs only after
-			// IsHandlerInvocationCached has returned false.
-			invocationCache.Add(GetInvocationCacheKey(handler, extensionType), CompileHandlerInvocation(handler, activityType, extensionType));
+			// Queue consumers may compile the same key at once; the first delegate added is kept.
+			invocationCache.TryAdd(GetInvocationCacheKey(handler, extensionType), CompileHandlerInvocation(handler, activityType, extensionType));
 		}
 
 		/// <summary>
@@ -131,7 +128,7 @@ namespace EPiServer.Social.ActivityStreams
 		/// </summary>
 		/// <param name="invocationCacheKey">The invocation cache key.</param>
 		/// <returns>Returns true if invocation is cached, false otherwise.</returns>
-		private bool IsHandlerInvocationCached(string invocationCacheKey)
+		private bool IsHandlerInvocationCached(object invocationCacheKey)
 		{
 			return invocationCache.ContainsKey(invocationCacheKey);
 		}
@@ -141,7 +138,7 @@ namespace EPiServer.Social.ActivityStreams
 		/// </summary>
 		/// <param name="invocationCacheKey">The cache key.</param>
 		/// <returns>The cached invocation.</returns>
-		private Action<Activity, object> GetCachedHandlerInvocation(string invocationCacheKey)
+		private Action<Activity, object> GetCachedHandlerInvocation(object invocationCacheKey)
 		{
 			return invocationCache[invocationCacheKey];
 		}

@@ -33,6 +33,21 @@ namespace EPiServer.Social.ActivityStreams.Tests
 		}
 	}
 
+	public class TwoRatedHandler : IActivityHandler<Rated>, IActivityHandler<Other.Rated>
+	{
+		public ConcurrentQueue<object> Seen { get; } = new ConcurrentQueue<object>();
+
+		public void Handle(Activity activity, Rated extension)
+		{
+			this.Seen.Enqueue(extension);
+		}
+
+		public void Handle(Activity activity, Other.Rated extension)
+		{
+			this.Seen.Enqueue(extension);
+		}
+	}
+
 	[Collection("service")]
 	public class JobTests
 	{
@@ -76,6 +91,25 @@ namespace EPiServer.Social.ActivityStreams.Tests
 
 			Thread.Sleep(200);
 			Assert.Equal(rated.Target, Assert.Single(handler.Seen).Target);
+		}
+
+		[Fact]
+		public void WatchedHandlerSeesExtensionTypesOfTheSameNameApart()
+		{
+			var handler = new TwoRatedHandler();
+			this.fixture.Activities.Watch<Rated>(handler);
+			this.fixture.Activities.Watch<Other.Rated>(handler);
+
+			this.fixture.Activities.Add(new Activity(ServiceFixture.NewReference("user"), ServiceFixture.NewReference("page")), new Rated());
+			this.fixture.Activities.Add(new Activity(ServiceFixture.NewReference("user"), ServiceFixture.NewReference("page")), new Other.Rated());
+
+			for (int attempt = 0; handler.Seen.Count < 2 && attempt < 50; attempt++)
+			{
+				Thread.Sleep(100);
+			}
+
+			Assert.Single(handler.Seen.OfType<Rated>());
+			Assert.Single(handler.Seen.OfType<Other.Rated>());
 		}
 
 		[Fact]
@@ -182,5 +216,12 @@ namespace EPiServer.Social.ActivityStreams.Tests
 			criteria.OrderBy.Add(new SortInfo(SubscriptionSortFields.Target, true));
 			return criteria;
 		}
+	}
+}
+
+namespace EPiServer.Social.ActivityStreams.Tests.Other
+{
+	public class Rated
+	{
 	}
 }
