@@ -22,8 +22,8 @@ namespace EPiServer.Social.ActivityStreams.Rest
             // Routes built by the route formatters are relative, so they resolve against this base
             // address taken from the options.
             httpClient.BaseAddress = new Uri(socialOptions.Value.EndPoints.ActivityStreams);
-            // The configured timeout is read as whole or fractional seconds; a timeout surfaces as
-            // a failed send and is wrapped below.
+            // The configured timeout is read as whole seconds; a timeout surfaces as a failed send,
+            // which the send methods wrap in SocialCommunicationException.
             httpClient.Timeout = TimeSpan.FromSeconds(socialOptions.Value.Settings.TimeOut);
             subscriptionAdapter = new SubscriptionAdapter();
             subscriptionCriteriaAdapter = new SubscriptionCriteriaAdapter();
