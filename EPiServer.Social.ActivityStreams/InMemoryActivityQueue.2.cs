@@ -33,10 +33,10 @@ namespace EPiServer.Social.ActivityStreams
         const int countWarnThreshold = 1000;
         const int durationWarnThresholdMS = 500;
 
-        public InMemoryActivityQueue(IActivityQueueReceiver actvityHandler, ISocialLogger logger)
+        public InMemoryActivityQueue(IActivityQueueReceiver activityHandler, ISocialLogger logger)
         {
             this.logger = logger;
-            activityQueueReceiver = actvityHandler;
+            activityQueueReceiver = activityHandler;
             domain = AppDomain.CurrentDomain;
             InitializeQueue();
         }

@@ -49,10 +49,10 @@ namespace EPiServer.Social.ActivityStreams
 		/// <summary>
 		/// Construct and initialize in memory activity queue.
 		/// </summary>
-		public InMemoryActivityQueue(IActivityQueueReceiver actvityHandler, ISocialLogger logger)
+		public InMemoryActivityQueue(IActivityQueueReceiver activityHandler, ISocialLogger logger)
 		{
             this.logger = logger;
-            this.activityQueueReceiver = actvityHandler;
+            this.activityQueueReceiver = activityHandler;
 
 			domain = AppDomain.CurrentDomain;
 			InitializeQueue();
@@ -65,13 +65,11 @@ namespace EPiServer.Social.ActivityStreams
 		{
 		    logger.Information("starting activity queue: {0}", queueUri);
 
-		    CancellationToken token = cancellationToken;
-
 			// Starts one consumer task per logical processor, for example 8 tasks with 8
 			// processors. Start returns as soon as the tasks are scheduled.
 			int processorCount = Environment.ProcessorCount;
 			for (int i = 0; i < processorCount; i++)
-				Task.Factory.StartNew(() => DequeueMessage(ref token));
+				Task.Factory.StartNew(() => DequeueMessage(ref cancellationToken));
 
 		    logger.Information("started activity queue: {0}", queueUri);
 		}

@@ -12,16 +12,16 @@ namespace EPiServer.Social.ActivityStreams.Core
         /// instance for a given field.
         /// </summary>
         static readonly SortField activityDateField = new SortField(
-            FieldExpressionBuilder<FeedItem>.Create(wi => wi.ActivityDate));
+            FieldExpressionBuilder<FeedItem>.Create(feedItem => feedItem.ActivityDate));
 
         static readonly SortField actorField = new SortField(
-            FieldExpressionBuilder<FeedItem>.Create(w => w.Actor));
+            FieldExpressionBuilder<FeedItem>.Create(feedItem => feedItem.Actor));
 
         static readonly SortField targetField = new SortField(
-            FieldExpressionBuilder<FeedItem>.Create(w => w.Target));
+            FieldExpressionBuilder<FeedItem>.Create(feedItem => feedItem.Target));
 
         static readonly SortField activityIdField = new SortField(
-            FieldExpressionBuilder<FeedItem>.Create(w => w.ActivityId));
+            FieldExpressionBuilder<FeedItem>.Create(feedItem => feedItem.ActivityId));
 
         /// <summary>
         /// Field that represents the ActivityId

@@ -53,7 +53,7 @@ namespace EPiServer.Social.ActivityStreams.Core
 		public static SubscriptionId Create()
 		{
 			// The parameterless Create returns the empty id rather than a generated one.
-			return CreateEmptyActivityId();
+			return CreateEmptySubscriptionId();
 		}
 
 		/// <summary>
@@ -133,11 +133,11 @@ namespace EPiServer.Social.ActivityStreams.Core
 			{
                 // A fresh instance is returned on every read, so identity comparison with Empty is
                 // never reliable.
-                return CreateEmptyActivityId();
+                return CreateEmptySubscriptionId();
 			}
 		}
 
-		private static SubscriptionId CreateEmptyActivityId()
+		private static SubscriptionId CreateEmptySubscriptionId()
 		{
 			return new SubscriptionId(String.Empty);
 		}

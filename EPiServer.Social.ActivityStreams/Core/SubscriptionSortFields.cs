@@ -9,19 +9,19 @@ namespace EPiServer.Social.ActivityStreams.Core
     {
 
         static readonly SortField idField = new SortField(
-            FieldExpressionBuilder<Subscription>.Create(w => w.Id));
+            FieldExpressionBuilder<Subscription>.Create(subscription => subscription.Id));
 
         static readonly SortField createdField = new SortField(
-            FieldExpressionBuilder<Subscription>.Create(w => w.Created));
+            FieldExpressionBuilder<Subscription>.Create(subscription => subscription.Created));
 
         static readonly SortField subscriberField = new SortField(
-            FieldExpressionBuilder<Subscription>.Create(w => w.Subscriber));
+            FieldExpressionBuilder<Subscription>.Create(subscription => subscription.Subscriber));
 
         static readonly SortField targetField = new SortField(
-            FieldExpressionBuilder<Subscription>.Create(w => w.Target));
+            FieldExpressionBuilder<Subscription>.Create(subscription => subscription.Target));
 
         static readonly SortField typeField = new SortField(
-            FieldExpressionBuilder<Subscription>.Create(w => w.Type));
+            FieldExpressionBuilder<Subscription>.Create(subscription => subscription.Type));
 
         /// <summary>
         /// Field that represents the id.
