@@ -1,5 +1,5 @@
 /*
- * The rules the jobs rest on: argument and paging checks, the error answers the services turn
+ * The rules the services rest on: argument and paging checks, the error answers the services turn
  * into exceptions, the routes the formatters build, and failures of sending and of configuration.
  */
 using System;

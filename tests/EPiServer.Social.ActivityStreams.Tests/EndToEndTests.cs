@@ -1,7 +1,7 @@
 /*
- * One test a job, through the fixture's start: the factory here, the container built by
- * AddActivityStreams in the Container.Tests assembly. Each test uses references of its own, so the
- * shared stand-in service holds no data that another test reads.
+ * One end-to-end test for each use of the library, through the fixture's start: the factory here,
+ * the container built by AddActivityStreams in the Container.Tests assembly. Each test uses
+ * references of its own, so the shared stand-in service holds no data that another test reads.
  */
 using System.Collections.Concurrent;
 using System.Linq;
@@ -49,11 +49,11 @@ namespace EPiServer.Social.ActivityStreams.Tests
 	}
 
 	[Collection("service")]
-	public class JobTests
+	public class EndToEndTests
 	{
 		private readonly ServiceFixture fixture;
 
-		public JobTests(ServiceFixture fixture)
+		public EndToEndTests(ServiceFixture fixture)
 		{
 			this.fixture = fixture;
 		}
