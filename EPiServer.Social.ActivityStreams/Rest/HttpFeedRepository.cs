@@ -15,8 +15,6 @@ using EPiServer.Social.ActivityStreams.Rest.Contracts;
 using EPiServer.Social.Common;
 using EPiServer.Social.Common.Rest;
 
-using ContractFactory = EPiServer.Social.ActivityStreams.Rest.Contracts.IFeedRequestFactory;
-
 namespace EPiServer.Social.ActivityStreams.Rest
 {
 	/// <summary>
@@ -27,7 +25,7 @@ namespace EPiServer.Social.ActivityStreams.Rest
 		private readonly FeedItemAdapter adapter;
 		private readonly FeedItemCriteriaAdapter criteriaAdapter;
 		private readonly HttpClient httpClient;
-		private readonly ContractFactory requestFactory;
+		private readonly IFeedRequestFactory requestFactory;
 		private readonly FeedResponseMessageHandler responseMessageHandler;
 
 		/// <summary>
@@ -35,7 +33,7 @@ namespace EPiServer.Social.ActivityStreams.Rest
 		/// </summary>
 		/// <param name="httpClientFactory">The http client factory</param>
 		/// <param name="requestFactory">The feed request factory</param>
-		public HttpFeedRepository(IHttpClientFactory httpClientFactory, ContractFactory requestFactory)
+		public HttpFeedRepository(IHttpClientFactory httpClientFactory, IFeedRequestFactory requestFactory)
 		{
 			adapter = new FeedItemAdapter();
 			httpClient = httpClientFactory.Create();

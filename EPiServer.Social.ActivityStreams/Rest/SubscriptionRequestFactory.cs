@@ -31,8 +31,8 @@ namespace EPiServer.Social.ActivityStreams.Rest
 								 .WithSubscriber(request.Subscriber)
 								 .WithTarget(request.Target)
 								 .WithType(request.Type)
-								 .WithOffset((request.Offset).ToString())
-								 .WithSize((request.Size).ToString())
+								 .WithOffset(request.Offset.ToString())
+								 .WithSize(request.Size.ToString())
 								 .WithCalculateTotalCount(request.CalculateTotalCount)
 								 .WithSort(request.Sort);
 
